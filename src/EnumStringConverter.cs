@@ -1,0 +1,94 @@
+/*
+ * Converts between the display names supplied by EnumItemSource and the values of T, so a property
+ * grid shows the type as a fixed drop-down of names.
+ */
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+
+public sealed class EnumStringConverter<T> : StringConverter
+    where T : new()
+{
+    private Dictionary<string, T> nameToValue;
+    private Dictionary<T, string> valueToName;
+    
+    public EnumStringConverter()
+    {
+        nameToValue = new Dictionary<string, T>();
+        valueToName = new Dictionary<T, string>();
+
+        // Dictionary.Add throws ArgumentException if two items share a Name or a Value, so both
+        // must be unique.
+        foreach (var item in new EnumItemSource<T>().ez())
+        {
+            nameToValue.Add(item.Name, item.Value);
+            valueToName.Add(item.Value, item.Name);
+        }
+    }
+
+    public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+    {
+        return sourceType == typeof(string);
+    }
+
+    public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
+    {
+        // A non-string value throws InvalidCastException; an unknown name falls back to
+        // StringConverter.
+        string key = (string)value;
+
+        if (nameToValue.ContainsKey(key))
+        {
+            return nameToValue[key];
+        }
+
+        return base.ConvertFrom(context, culture, value);
+    }
+
+    public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destinationType)
+    {
+        string result = value as string;
+
+        if (destinationType == typeof(string) && result != null)
+        {
+            return result;
+        }
+
+        if (destinationType == typeof(string) && result == null)
+        {
+            // Any non-string value must be a T, or the cast throws.
+            T key = (T)value;
+
+            if (valueToName.ContainsKey(key))
+            {
+                return valueToName[key];
+            }
+        }
+
+        return base.ConvertTo(context, culture, value, destinationType);
+    }
+
+    public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
+    {
+        // Offers values, not names; ConvertTo turns them into names, and
+        // GetStandardValuesExclusive returning true keeps the grid to this list.
+        StandardValuesCollection result = new StandardValuesCollection(valueToName.Keys);
+
+        return result;
+    }
+
+    public override bool GetStandardValuesExclusive(ITypeDescriptorContext context)
+    {
+        return true;
+    }
+
+    public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
+    {
+        return true;
+    }
+
+    public override bool IsValid(ITypeDescriptorContext context, object value)
+    {
+        return nameToValue.ContainsKey(value as string);
+    }
+}

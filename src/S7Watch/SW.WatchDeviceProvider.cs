@@ -1,0 +1,10 @@
+namespace S7Watch
+{
+    public enum WatchDeviceProvider
+    {
+        [FieldLabel("Siemens")]
+        Siemens,
+        [FieldLabel("Virtual")]
+        Virtual
+    }
+}

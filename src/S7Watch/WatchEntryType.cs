@@ -1,0 +1,25 @@
+using System.Windows.Forms;
+
+namespace S7Watch
+{
+    /// <summary>
+    /// Specifies identifiers to in order to determine the type of a watch entry.
+    /// </summary>
+    public enum WatchEntryType
+    {
+        [FieldLabel( "Bool" )] Bool = 1,
+        [FieldLabel( "Byte" )] Byte,
+        [FieldLabel( "Char" )] Char,
+        [FieldLabel( "Int (Int16)" )] Int,
+        [FieldLabel( "Word (UInt16)" )] Word,
+        [FieldLabel( "DInt (Int32)" )] DInt,
+        [FieldLabel( "DWord (UInt32)" )] DWord,
+        [FieldLabel( "Real" )] Real,
+        [FieldLabel( "Double" )] Double,
+        [FieldLabel( "Date" )] Date,
+        [FieldLabel( "DateTime" )] DateTime = 14,
+        [FieldLabel( "Time" )] Time = 11,
+        [FieldLabel( "TimeOfDay" )] TimeOfDay,
+        [FieldLabel( "String[16]" )] String = 15
+    }
+}
