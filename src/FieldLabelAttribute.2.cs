@@ -3,18 +3,10 @@ using System;
 /// <summary>
 /// Each field can carry at most one label; only fields may be marked.
 /// </summary>
-[AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]
-public sealed class FieldLabelAttribute : Attribute
+public sealed partial class FieldLabelAttribute
 {
-	string _label;
-
-	public FieldLabelAttribute(string label)
-	{
-		_label = label;
-	}
-
 	public string GetLabel()
 	{
-		return _label;
+		return Name;
 	}
 }

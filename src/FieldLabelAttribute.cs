@@ -4,10 +4,10 @@
 using System;
 
 [AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]
-public sealed class FieldLabelAttribute : Attribute
+public sealed partial class FieldLabelAttribute : S7Watch.ComponentModel.EnumMemberNameAttribute
 {
 	private string text;
-	public FieldLabelAttribute(string text)
+	public FieldLabelAttribute(string text) : base(text)
 	{
 		this.text = text;
 	}

@@ -103,7 +103,7 @@ namespace S7Watch
             var sb = new StringBuilder();
             var bytes = node.GetValueBytes();
             for (int i = bytes.Length - 1; i >= 0; i--)
-                sb.Append(Convert.ToString(bytes[i], 16).PadLeft(8, '0'));
+                sb.Append(Convert.ToString(bytes[i], 16).PadLeft(2, '0'));
             string hex = sb.ToString();
             hex = hex.PadLeft(PlcRawTypes.GetSize(node.Entry.RawType, false), '0');
             return "0x" + StringHelper.Partition(hex).ToUpper();

@@ -80,7 +80,7 @@ namespace S7Watch {
 
             // Only the Siemens device receives the device type; the virtual device ignores it.
             if (provider == WatchDeviceProvider.Siemens)
-                 device = new SiemensDevice(deviceEndPoint) { Type = type };
+                 device = new SimaticDevice(deviceEndPoint) { Type = (SimaticDeviceType)type };
             else if (provider == WatchDeviceProvider.Virtual)
                  device = new VirtualDevice(deviceEndPoint);
 

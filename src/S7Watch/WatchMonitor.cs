@@ -186,7 +186,7 @@ namespace S7Watch {
                 Stop();
                 // Stopping first keeps a timer callback from running the driver concurrently with
                 // this call.
-                InvokeSynchronized(method);
+                InvokeSafely(method);
             }
             catch { /* do nothing in this particular case */ }
 

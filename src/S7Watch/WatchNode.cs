@@ -1,314 +1,428 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.Text;
-using System.Windows.Forms;
 using IPS7Lnk.Advanced;
 
 namespace S7Watch
 {
-    /// <summary>
-    /// Represents a node within the tree view control.
-    /// </summary>
-    public class WatchNode : NotifyingObject
+    public class WatchNode : Observable
     {
-        #region Constructors
-
-        public WatchNode( PlcWatchEntry entry )
-        {
-            this.entry = entry;
-            this.entry.PropertyChanged += new PropertyChangedEventHandler( Entry_PropertyChanged );
-
-            this.UpdateValueBuffer( );
-        }
-
-        #endregion
-
-        #region PLC properties
-
-        public PlcAddress Address
-        {
-            get { return this.entry.Address; }
-            set { this.entry.Address = value; }
-        }
-
-        [Browsable( false )]
-        public PlcWatchEntry Entry
-        {
-            get { return this.entry; }
-        }
-
-        [Browsable( false )]
-        public bool HasValueChanged
-        {
-            get { return this.isDirty; }
-        }
-
-        public bool IsEditing
-        {
-            get { return this.isEditing; }
-        }
-
-        public WatchEntryType Type
-        {
-            get { return this.entry.Type; }
-            set { this.entry.Type = value; }
-        }
-
-        public IPS7Lnk.Advanced.PlcStatus Status
-        {
-            get { return this.valueBuffer.Status; }
-        }
-
-        public int StatusCode
-        {
-            get { return ( int )this.valueBuffer.Status.Code; }
-        }
-
-        public Image StatusImage
-        {
-            get { return ( this.valueBuffer.Status.Code == default( IPS7Lnk.Advanced.PlcStatusCode ) ) ? Images.fs( ) : Images.fn( ); }
-        }
-
-        public string StatusText
-        {
-            get { return this.valueBuffer.Status.Text; }
-        }
-
-        public object Value
-        {
-            get { return this.value; }
-            set
-            {
-                if( !ReferenceEquals( this.value, value ) )
-                {
-                    bool success = false;
-
-                    // For boolean or numeric type is the value possibly a string.
-                    WatchEntryType type = this.entry.Type;
-                    if( type == WatchEntryType.Bool )
-                    {
-                        bool tmp;
-                        success = bool.TryParse( ( string )value, out tmp );
-                        if( !success )
-                        {
-                            int number;
-                            success = int.TryParse( ( string )value, out number );
-                            if( success )
-                                tmp = number != 0;
-                        }
-
-                        if( success )
-                            value = tmp;
-                    }
-
-                    // For certaint types we need to convert a string to a more meaningful type first.
-                    if( type == WatchEntryType.Time || type == WatchEntryType.TimeOfDay )
-                    {
-                        TimeSpan tmp;
-                        success = TimeSpan.TryParse( ( string )value, out tmp );
-
-                        if( success )
-                            value = tmp;
-                    }
-                    else if( type == WatchEntryType.Date || type == WatchEntryType.DateTime )
-                    {
-                        DateTime tmp;
-                        success = DateTime.TryParse( ( string )value, out tmp );
-
-                        if( success )
-                            value = tmp;
-                    }
-                    else // No conversion needed, just try converting the type.
-                    {
-                        try
-                        {
-                            value = Convert.ChangeType( value, this.valueBuffer.Type.FrameworkType );
-                            success = true;
-                        }
-                        catch( FormatException )
-                        {
-                            success = false;
-                        }
-                    }
-
-                    // No conversion possible/needed and value is not the same type, so don't set this value.
-                    if( success )
-                    {
-                        this.value = value;
-                        this.isDirty = true;
-                        this.RaisePropertyChanged( Constants.Value );
-                    }
-                }
-            }
-        }
-
-        [Browsable( false )]
-        public IPlcValue ValueBuffer
-        {
-            get { return this.valueBuffer; }
-        }
-
-        #endregion
-
-        #region Methods
-
-        public void AcceptValueChanges( )
-        {
-            this.valueBuffer.Value = this.value;
-            this.isDirty = false;
-        }
-
-        public void BeginEdit( )
-        {
-            this.isEditing = true;
-        }
-
-        public void EndEdit( )
-        {
-            this.isEditing = false;
-        }
-
-        public byte[] GetValueBytes( )
-        {
-            WatchEntryType type = this.entry.Type;
-            object value = this.value;
-
-            if( type == WatchEntryType.Bool )
-            {
-                byte b = 0x00;
-
-                if( ( bool )value )
-                    b = ( byte )( 1 << this.Address.BitNumber );
-
-                return new byte[] { b };
-            }
-
-            if( type == WatchEntryType.Byte )
-                return new byte[] { ( byte )value };
-
-            if( type == WatchEntryType.Char )
-                return BitConverter.GetBytes( ( char )value );
-
-            if( type == WatchEntryType.DInt )
-                return BitConverter.GetBytes( ( int )value );
-
-            if( type == WatchEntryType.Int )
-                return BitConverter.GetBytes( ( short )value );
-
-            if( type == WatchEntryType.DWord )
-                return BitConverter.GetBytes( ( uint )value );
-
-            if( type == WatchEntryType.Word )
-                return BitConverter.GetBytes( ( ushort )value );
-
-            if( type == WatchEntryType.Real )
-                return BitConverter.GetBytes( ( float )value );
-
-            if( type == WatchEntryType.Double )
-                return BitConverter.GetBytes( ( double )value );
-
-            if( type == WatchEntryType.String )
-                return Encoding.ASCII.GetBytes( ( string )value );
-
-            if( type == WatchEntryType.Time || type == WatchEntryType.TimeOfDay )
-                return BitConverter.GetBytes( ( ( TimeSpan )value ).TotalMilliseconds );
-
-            if( type == WatchEntryType.Date || type == WatchEntryType.DateTime )
-                return BitConverter.GetBytes( ( ( DateTime )value ).ToBinary( ) );
-
-            return new byte[ 0 ];
-        }
-
-        public void RejectValueChanges( )
-        {
-            this.value = this.valueBuffer.Value;
-            this.isDirty = false;
-            this.RaisePropertyChanged( Constants.Value );
-        }
-
-        private void Entry_PropertyChanged( object sender, PropertyChangedEventArgs e )
-        {
-            // Determine whether and which visible properties changed, and raise an appropriate event.
-            if( e.PropertyName == Constants.Address )
-                this.RaisePropertyChanged( Constants.Address );
-            else if( e.PropertyName == Constants.Comment )
-                this.RaisePropertyChanged( Constants.Comment );
-
-            if( e.PropertyName == Constants.Address || e.PropertyName == Constants.Comment )
-                this.UpdateValueBuffer( );
-        }
-
-        private void ValueBuffer_Changed( object sender, ValueChangedEventArgs e )
-        {
-            if( !this.isDirty )
-                this.RejectValueChanges( );
-        }
-
-        private void ValueBuffer_Status_Changed( object sender, EventArgs e )
-        {
-            this.RaisePropertyChanged( Constants.Status );
-            this.RaisePropertyChanged( Constants.StatusImage );
-            this.RaisePropertyChanged( Constants.StatusCode );
-            this.RaisePropertyChanged( Constants.StatusText );
-        }
-
-        private void UpdateValueBuffer( )
-        {
-            // Create new value buffer based on address type.
-            PlcAddress address = this.entry.Address;
-            WatchEntryType type = this.entry.Type;
-
-            IPlcValue buffer = this.valueBuffer;
-
-
-                if( type == WatchEntryType.Bool ) buffer = new PlcBoolean( address ); // Boolean is special since it can have a bit number.
-            else if( type == WatchEntryType.Byte ) buffer = new PlcByte( address );
-            else if( type == WatchEntryType.Char ) buffer = new PlcChar( address );
-            else if( type == WatchEntryType.Date ) buffer = new PlcDate( address );
-            else if( type == WatchEntryType.DateTime ) buffer = new PlcDateTime( address );
-            else if( type == WatchEntryType.DInt ) buffer = new PlcInt32( address );
-            else if( type == WatchEntryType.DWord ) buffer = new PlcUInt32( address );
-            else if( type == WatchEntryType.Int ) buffer = new PlcInt16( address );
-            else if( type == WatchEntryType.Word ) buffer = new PlcUInt16( address );
-            else if( type == WatchEntryType.Real ) buffer = new PlcReal( address );
-            else if( type == WatchEntryType.Double ) buffer = new PlcDouble( address );
-            else if( type == WatchEntryType.String ) buffer = new PlcString( address, 16 );
-            else if( type == WatchEntryType.Time ) buffer = new PlcTime( address );
-            else if( type == WatchEntryType.TimeOfDay ) buffer = new PlcTimeOfDay( address );
-
-            // If there is a change, remove the event handlers from the old and attach them to the new value buffer.
-            if( !ReferenceEquals( this.valueBuffer, buffer ) )
-            {
-                if( this.valueBuffer != null )
-                {
-                    this.valueBuffer.Changed -= new ValueChangedEventHandler( ValueBuffer_Changed );
-                    this.valueBuffer.Status.Changed -= new EventHandler( ValueBuffer_Status_Changed );
-                }
-
-                this.valueBuffer = buffer;
-
-                if( this.valueBuffer != null )
-                {
-                    this.valueBuffer.Changed += new ValueChangedEventHandler( ValueBuffer_Changed );
-                    this.valueBuffer.Status.Changed += new EventHandler( ValueBuffer_Status_Changed );
-                }
-
-                // Retake value from current value buffer.
-                this.RejectValueChanges( );
-            }
-        }
-
-        #endregion
-
-        #region Fields
-
-        private PlcWatchEntry entry;
-        private bool isDirty;
+        // Members
+        private WatchEntry entry;
+        private bool hasValueChanged;
         private bool isEditing;
         private object value;
         private IPlcValue valueBuffer;
 
-        #endregion
+        // .Construction
+        public WatchNode() : this(new WatchEntry())
+        {
+        }
+
+        public WatchNode(WatchEntry entry)
+        {
+            this.entry = entry;
+            this.entry.PropertyChanged += HandleEntryPropertyChanged;
+            this.CreateValueBuffer();
+        }
+
+        // Properties
+        public PlcAddress Address
+        {
+            get
+            {
+                return this.entry.Address;
+            }
+            set
+            {
+                this.entry.Address = value;
+            }
+        }
+
+        [Browsable(false)]
+        public WatchEntry Entry
+        {
+            get
+            {
+                return this.entry;
+            }
+        }
+
+        [Browsable(false)]
+        public bool HasValueChanged
+        {
+            get
+            {
+                return this.hasValueChanged;
+            }
+        }
+
+        public bool IsEditing
+        {
+            get
+            {
+                return this.isEditing;
+            }
+        }
+
+        public WatchEntryType Type
+        {
+            get
+            {
+                return this.entry.Type;
+            }
+            set
+            {
+                this.entry.Type = value;
+            }
+        }
+
+        public PlcStatus Status
+        {
+            get
+            {
+                return this.valueBuffer.Status;
+            }
+        }
+
+        public int StatusCode
+        {
+            get
+            {
+                return (int)this.valueBuffer.Status.Code;
+            }
+        }
+
+        public Image StatusImage
+        {
+            get
+            {
+                if (this.valueBuffer.Status.Code == PlcStatusCode.NoError)
+                {
+                    return Resources.StatusGood;
+                }
+                else
+                {
+                    return Resources.StatusBad;
+                }
+            }
+        }
+
+        public string StatusText
+        {
+            get
+            {
+                return this.valueBuffer.Status.Text;
+            }
+        }
+
+        public object Value
+        {
+            get
+            {
+                return this.value;
+            }
+            set
+            {
+                // If the value has changed
+                if (this.value != value)
+                {
+                    // Start by attempting to parse raw return input
+                    bool valueParsed = false;
+                    WatchEntryType valueType = this.entry.Type;
+                    if (valueType == WatchEntryType.Bool)
+                    {
+                        bool booleanValue;
+                        valueParsed = bool.TryParse((string)value, out booleanValue);
+
+                        // If bool failed to parse, try an integer
+                        if (!(valueParsed))
+                        {
+                            int integerValue;
+                            valueParsed = int.TryParse((string)value, out integerValue);
+                            if (valueParsed)
+                            {
+                                booleanValue = (integerValue != 0);
+                            }
+                        }
+
+                        // If parsing was a success
+                        if (valueParsed)
+                        {
+                            // Update boolean value. value will be handled after a conversion to the correct type.
+                            value = booleanValue;
+                        }
+                    }
+                    if ((valueType == WatchEntryType.Time) || (valueType == WatchEntryType.TimeOfDay))
+                    {
+                        TimeSpan timeValue;
+                        valueParsed = TimeSpan.TryParse((string)value, out timeValue);
+
+                        // If parsing was a success
+                        if (valueParsed)
+                        {
+                            // Update time value
+                            value = timeValue;
+                        }
+                    }
+                    else if ((valueType == WatchEntryType.Date) || (valueType == WatchEntryType.DateTime))
+                    {
+                        DateTime dateTimeValue;
+                        valueParsed = DateTime.TryParse((string)value, out dateTimeValue);
+
+                        // If parsing was a success
+                        if (valueParsed)
+                        {
+                            // Update date value
+                            value = dateTimeValue;
+                        }
+                    }
+                    else
+                    {
+                        // Attempt to auto-convert value to the correct data-type
+                        try
+                        {
+                            value = Convert.ChangeType(value, this.valueBuffer.Type.FrameworkType);
+                            valueParsed = true;
+                        }
+                        catch (FormatException)
+                        {
+                            valueParsed = false;
+                        }
+                    }
+
+                    // Assign changed value
+                    if (valueParsed)
+                    {
+                        this.value = value;
+                        this.hasValueChanged = true;
+
+                        // Raise events
+                        this.RaisePropertyChanged("Value");
+                    }
+                }
+            }
+        }
+
+        [Browsable(false)]
+        public IPlcValue ValueBuffer
+        {
+            get
+            {
+                return this.valueBuffer;
+            }
+        }
+
+        // Methods
+        public void AcceptValueChanges()
+        {
+            this.valueBuffer.Value = this.value;
+            this.hasValueChanged = false;
+        }
+
+        public void BeginEdit()
+        {
+            this.isEditing = true;
+        }
+
+        public void EndEdit()
+        {
+            this.isEditing = false;
+        }
+
+        public byte[] GetValueBytes()
+        {
+            WatchEntryType type = this.entry.Type;
+            object value = this.value;
+            if (type == WatchEntryType.Bool)
+            {
+                byte bit = 0;
+                if ((bool)value)
+                {
+                    bit = (byte)(1 << this.Address.BitNumber);
+                }
+                return new byte[] { bit };
+            }
+            if (type == WatchEntryType.Byte)
+            {
+                return new byte[] { (byte)value };
+            }
+            if (type == WatchEntryType.Char)
+            {
+                return BitConverter.GetBytes((char)value);
+            }
+            if (type == WatchEntryType.DInt)
+            {
+                return BitConverter.GetBytes((int)value);
+            }
+            if (type == WatchEntryType.Int)
+            {
+                return BitConverter.GetBytes((short)value);
+            }
+            if (type == WatchEntryType.DWord)
+            {
+                return BitConverter.GetBytes((uint)value);
+            }
+            if (type == WatchEntryType.Word)
+            {
+                return BitConverter.GetBytes((ushort)value);
+            }
+            if (type == WatchEntryType.Real)
+            {
+                return BitConverter.GetBytes((float)value);
+            }
+            if (type == WatchEntryType.Double)
+            {
+                return BitConverter.GetBytes((double)value);
+            }
+            if (type == WatchEntryType.String)
+            {
+                return System.Text.Encoding.ASCII.GetBytes((string)value);
+            }
+            if ((type == WatchEntryType.Time) || (type == WatchEntryType.TimeOfDay))
+            {
+                return BitConverter.GetBytes(((TimeSpan)value).TotalMilliseconds);
+            }
+            if ((type == WatchEntryType.Date) || (type == WatchEntryType.DateTime))
+            {
+                return BitConverter.GetBytes(((DateTime)value).ToBinary());
+            }
+            return new byte[0];
+        }
+
+        public void RejectValueChanges()
+        {
+            this.value = this.valueBuffer.Value;
+            this.hasValueChanged = false;
+            this.RaisePropertyChanged("Value");
+        }
+
+        // Helper methods
+        private void HandleEntryPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            // Pass forward changes to the properties taken from the entry
+            if (e.PropertyName == "Address")
+            {
+                this.RaisePropertyChanged("Address");
+            }
+            else if (e.PropertyName == "Type")
+            {
+                this.RaisePropertyChanged("Type");
+            }
+
+            // If anything which might lead to recreation of the value buffer changed
+            if ((e.PropertyName == "Address") || (e.PropertyName == "Type"))
+            {
+                // Update value buffer
+                this.CreateValueBuffer();
+            }
+        }
+
+        private void HandleValueBufferChanged(object sender, ValueChangedEventArgs e)
+        {
+            // If we're not in the process of updating the value
+            if (!(this.hasValueChanged))
+            {
+                // Restore value from buffer
+                this.RejectValueChanges();
+            }
+        }
+
+        private void HandleValueBufferStatusChanged(object sender, EventArgs e)
+        {
+            // Status information displayed in the list
+            this.RaisePropertyChanged("Status");
+            this.RaisePropertyChanged("StatusCode");
+            this.RaisePropertyChanged("StatusImage");
+            this.RaisePropertyChanged("StatusText");
+        }
+
+        private void CreateValueBuffer()
+        {
+            // If value type is one of the supported types
+            PlcAddress address = this.entry.Address;
+            WatchEntryType valueType = this.entry.Type;
+            IPlcValue valueBuffer = this.valueBuffer;
+            if (valueType == WatchEntryType.Bool)
+            {
+                valueBuffer = new PlcBoolean(address);
+            }
+            else if (valueType == WatchEntryType.Byte)
+            {
+                valueBuffer = new PlcByte(address);
+            }
+            else if (valueType == WatchEntryType.Char)
+            {
+                valueBuffer = new PlcChar(address);
+            }
+            else if (valueType == WatchEntryType.Date)
+            {
+                valueBuffer = new PlcDate(address);
+            }
+            else if (valueType == WatchEntryType.DateTime)
+            {
+                valueBuffer = new PlcDateTime(address);
+            }
+            else if (valueType == WatchEntryType.DInt)
+            {
+                valueBuffer = new PlcInt32(address);
+            }
+            else if (valueType == WatchEntryType.DWord)
+            {
+                valueBuffer = new PlcUInt32(address);
+            }
+            else if (valueType == WatchEntryType.Int)
+            {
+                valueBuffer = new PlcInt16(address);
+            }
+            else if (valueType == WatchEntryType.Word)
+            {
+                valueBuffer = new PlcUInt16(address);
+            }
+            else if (valueType == WatchEntryType.Real)
+            {
+                valueBuffer = new PlcReal(address);
+            }
+            else if (valueType == WatchEntryType.Double)
+            {
+                valueBuffer = new PlcDouble(address);
+            }
+            else if (valueType == WatchEntryType.String)
+            {
+                valueBuffer = new PlcString(address, 16);
+            }
+            else if (valueType == WatchEntryType.Time)
+            {
+                valueBuffer = new PlcTime(address);
+            }
+            else if (valueType == WatchEntryType.TimeOfDay)
+            {
+                valueBuffer = new PlcTimeOfDay(address);
+            }
+
+            // If value type was recreated
+            if (this.valueBuffer != valueBuffer)
+            {
+                // Clean up reference to previous buffer
+                if (this.valueBuffer != null)
+                {
+                    this.valueBuffer.Changed -= this.HandleValueBufferChanged;
+                    this.valueBuffer.Status.Changed -= this.HandleValueBufferStatusChanged;
+                }
+
+                // Set new buffer
+                this.valueBuffer = valueBuffer;
+
+                // Register to newly added buffer event handlers
+                if (this.valueBuffer != null)
+                {
+                    this.valueBuffer.Changed += this.HandleValueBufferChanged;
+                    this.valueBuffer.Status.Changed += this.HandleValueBufferStatusChanged;
+                }
+
+                // Copy value from the new buffer
+                this.RejectValueChanges();
+            }
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace S7Watch
         public WatchNodeCollection(WatchMonitor owner)
         {
             this.owner = owner;
-            this.owner.SynchronizeInvokeChanged += HandleOwnerSynchronizeInvokeChanged;
+            this.owner.AddSystemHandler(HandleOwnerSynchronizeInvokeChanged);
         }
 
         protected override void OnListChanged(ListChangedEventArgs e)

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Threading;
 
-public abstract class ObservableObject : INotifyPropertyChanged, INotifyPropertyChanging
+public abstract class Observable : INotifyPropertyChanged, INotifyPropertyChanging
 {
     private ISynchronizeInvoke synchronizeInvoke;
     private EventHandler systemHandler;

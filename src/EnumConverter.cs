@@ -1,25 +1,26 @@
 /*
- * Converts between the display names supplied by EnumItemSource and the values of T, so a property
+ * Converts between the display names supplied by Enum<T> and the values of T, so a property
  * grid shows the type as a fixed drop-down of names.
  */
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using S7Watch.ComponentModel;
 
-public sealed class EnumStringConverter<T> : StringConverter
+public sealed class EnumConverter<T> : StringConverter
     where T : new()
 {
     private Dictionary<string, T> nameToValue;
     private Dictionary<T, string> valueToName;
     
-    public EnumStringConverter()
+    public EnumConverter()
     {
         nameToValue = new Dictionary<string, T>();
         valueToName = new Dictionary<T, string>();
 
         // Dictionary.Add throws ArgumentException if two items share a Name or a Value, so both
         // must be unique.
-        foreach (var item in new EnumItemSource<T>().ez())
+        foreach (var item in new Enum<T>().Members)
         {
             nameToValue.Add(item.Name, item.Value);
             valueToName.Add(item.Value, item.Name);
