@@ -5,6 +5,8 @@ namespace S7Watch
     /// <summary>
     /// Specifies identifiers to in order to determine the type of a watch entry.
     /// </summary>
+    // Mono's grid formats and parses the Type cells through the type's converter, not the column's list.
+    [System.ComponentModel.TypeConverter(typeof(EnumConverter<WatchEntryType>))]
     public enum WatchEntryType
     {
         [FieldLabel( "Bool" )] Bool = 1,
