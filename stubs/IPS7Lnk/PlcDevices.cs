@@ -136,24 +136,22 @@ namespace IPS7Lnk.Advanced
 
         public void ReadValues(IEnumerable<IPlcValue> values)
         {
-            foreach (var value in values)
-            {
-                if (memory == null)
-                    value.Status.Update(PlcStatusCode.NotConnected, "The connection is not open.");
-                else
-                    ((IPlcImageValue)value).Read(memory);
-                PlcNotifications.Evaluate(value);
-            }
+            Transfer(values, (value, memory) => value.Read(memory));
         }
 
         public void WriteValues(IEnumerable<IPlcValue> values)
+        {
+            Transfer(values, (value, memory) => value.Write(memory));
+        }
+
+        private void Transfer(IEnumerable<IPlcValue> values, Action<IPlcImageValue, PlcMemory> transfer)
         {
             foreach (var value in values)
             {
                 if (memory == null)
                     value.Status.Update(PlcStatusCode.NotConnected, "The connection is not open.");
                 else
-                    ((IPlcImageValue)value).Write(memory);
+                    transfer((IPlcImageValue)value, memory);
                 PlcNotifications.Evaluate(value);
             }
         }
