@@ -123,13 +123,7 @@ namespace IPS7Lnk.Advanced
             get { return type; }
         }
 
-        public T Value
-        {
-            get { return value; }
-            set { this.value = value; }
-        }
-
-        object IPlcValue.Value
+        public object Value
         {
             get { return value; }
             set { this.value = (T)value; }

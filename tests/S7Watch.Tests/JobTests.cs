@@ -150,7 +150,7 @@ namespace S7Watch.Tests
             {
                 view.Show();
                 Open(view, project);
-                OnPlc(4, plc => plc.WriteValues(new IPlcValue[] { new PlcUInt16("DB1.DBW 0") { Value = 258 } }));
+                OnPlc(4, plc => plc.WriteValues(new IPlcValue[] { new PlcUInt16("DB1.DBW 0") { Value = (ushort)258 } }));
 
                 Field<ToolStripButton>(view, "readFromPlcToolStripButton").PerformClick();
 
@@ -189,7 +189,7 @@ namespace S7Watch.Tests
             changed.Value = "42";
             editing.BeginEdit();
             OnPlc(6, plc => plc.WriteValues(new IPlcValue[]
-                { new PlcInt16("DB1.DBW 2") { Value = 7 }, new PlcInt16("DB1.DBW 4") { Value = 9 } }));
+                { new PlcInt16("DB1.DBW 2") { Value = (short)7 }, new PlcInt16("DB1.DBW 4") { Value = (short)9 } }));
 
             // The work of the Auto Update timer.
             monitor.Synchronize();
