@@ -243,6 +243,8 @@ namespace S7Watch
             this.project = project;
             projectPropertyGrid.SelectedObject = project;
             projectPropertyGrid.ExpandAllGridItems();
+            if (monitor != null)
+                monitor.Stop();
             monitor = new WatchMonitor(project);
             // Set before the nodes are bound, so the collection passes this form to its nodes.
             monitor.SynchronizeInvoke = this;

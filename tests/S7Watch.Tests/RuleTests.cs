@@ -149,5 +149,24 @@ namespace S7Watch.Tests
                 Assert.Equal("Value 'DB1.DBX 1.0': " + node.StatusText, status.Text);
             }
         }
+
+        [Fact]
+        public void MainView_OpeningAProjectStopsTheMonitorItReplaces()
+        {
+            using (var view = new MainView())
+            {
+                view.Show();
+                // Long intervals, so that no timer call is in flight while the projects switch.
+                JobTests.Open(view, new WatchProject { Interval = 5000 });
+                JobTests.Field<ToolStripButton>(view, "autoUpdateToolStripButton").PerformClick();
+                var first = JobTests.Field<WatchMonitor>(view, "monitor");
+                Assert.True(first.IsEnabled);
+
+                JobTests.Open(view, new WatchProject { Interval = 5000 });
+
+                Assert.False(first.IsEnabled);
+                view.Close();
+            }
+        }
     }
 }
