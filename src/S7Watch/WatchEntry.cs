@@ -132,7 +132,7 @@ namespace S7Watch {
             RawType = GetRawType(type);
 
             if (rawType != address.RawType) {
-                type = GetType(address.RawType); return true;
+                type = GetType(address.RawType); RawType = GetRawType(type); return true;
             } return false;
         }
         #endregion

@@ -23,7 +23,8 @@ namespace S7Watch.Tests
 
             entry.Address = "DB1.DBD 8";
             Assert.Equal(WatchEntryType.DInt, entry.Type);
-            Assert.Equal(new[] { "Type", "Address" }, changes);
+            Assert.Equal(PlcRawType.Int, entry.RawType);
+            Assert.Equal(new[] { "RawType", "Type", "Address" }, changes);
 
             // A type of the same width keeps the address.
             changes.Clear();
