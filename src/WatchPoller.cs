@@ -350,7 +350,7 @@ public sealed class WatchPoller: NotifyingObject, IDisposable {
     // create and open new connection
     this.device = this.project.Device.GetPlcDevice();
     // If no connection is created, the field stays null and InvokeTimerAction skips later actions.
-    this.connection = this.device.CreateConnection();
+    this.connection = this.device!=null ? this.device.CreateConnection() : null;
     if(this.connection!=null) {
       this.connection.Open();
     }

@@ -201,9 +201,10 @@ namespace S7Watch {
             if (connection != null)
                 connection.Close();
 
-            // CreateDevice returns null for a provider it does not handle.
+            // CreateDevice returns null for a provider it does not handle; then there is no
+            // connection either.
             device     = project.Device.CreateDevice();
-            connection = device.CreateConnection();
+            connection = device != null ? device.CreateConnection() : null;
             
             // CreateConnection may return null, in which case no connection is opened.
             if (connection != null)

@@ -102,6 +102,13 @@ namespace S7Watch.Tests
                 project.Device.Provider = WatchDeviceProvider.Siemens;
                 project.Device.EndPoint.Address = IPAddress.Loopback;
                 Assert.Equal("Monitoring - 127.0.0.1, Rack 0, Slot 2.", status.Text);
+
+                // A provider that CreateDevice does not handle, as a file with Provider="2" gives:
+                // no device and no connection, and the project opens all the same.
+                var other = new WatchProject();
+                other.Device.Provider = (WatchDeviceProvider)2;
+                Open(view, other);
+                Assert.Same(other, Field<WatchMonitor>(view, "monitor").Project);
             }
         }
 
