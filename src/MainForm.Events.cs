@@ -375,10 +375,11 @@ public sealed partial class MainForm
 
     private void aboutTsb_Click(object sender, EventArgs e)
     {
+        var popupImage = ImageResources.Bitmap08();
         var popupForm = new Form
         {
-            BackgroundImage = ImageResources.Bitmap08(),
-            ClientSize = ImageResources.Bitmap08().Size,
+            BackgroundImage = popupImage,
+            ClientSize = popupImage.Size,
             ControlBox = false,
             FormBorderStyle = FormBorderStyle.FixedSingle,
             ShowInTaskbar = false,
@@ -386,6 +387,10 @@ public sealed partial class MainForm
         };
         popupForm.Click += (s, args) => popupForm.Close();
         popupForm.ShowDialog();
+        // Closing a form shown with ShowDialog only hides it, so the form and its image are
+        // disposed here.
+        popupForm.Dispose();
+        popupImage.Dispose();
     }
 
     /// <summary>

@@ -427,10 +427,11 @@ public sealed class MainForm : Form
 
     private void AboutButtonClick(object sender, EventArgs e)
     {
+        Image image = Images.fo();
         Form form = new Form
         {
-            BackgroundImage = Images.fo(),
-            ClientSize = Images.fo().Size,
+            BackgroundImage = image,
+            ClientSize = image.Size,
             ControlBox = false,
             FormBorderStyle = FormBorderStyle.FixedSingle,
             ShowInTaskbar = false,
@@ -439,6 +440,10 @@ public sealed class MainForm : Form
         // The borderless box has no control box, so a click anywhere is its only way to close.
         form.Click += new EventHandler((clickSender, clickArgs) => form.Close());
         form.ShowDialog();
+        // Closing a form shown with ShowDialog only hides it, so the form and its image are
+        // disposed here.
+        form.Dispose();
+        image.Dispose();
     }
 
     private void StatusStripPaint(object sender, PaintEventArgs e)

@@ -204,10 +204,11 @@ namespace S7Watch
 
         private void HandleShowAboutToolStripButtonClick(object sender, EventArgs e)
         {
+            var info = Resources.Info;
             var form = new Form()
             {
-                BackgroundImage = Resources.Info,
-                ClientSize = Resources.Info.Size,
+                BackgroundImage = info,
+                ClientSize = info.Size,
                 ControlBox = false,
                 FormBorderStyle = FormBorderStyle.FixedSingle,
                 ShowInTaskbar = false,
@@ -216,6 +217,10 @@ namespace S7Watch
             // With no control box and no buttons, a click is the only way to close this form.
             form.Click += (sender2, e2) => form.Close();
             form.ShowDialog();
+            // Closing a form shown with ShowDialog only hides it, so the form and its image are
+            // disposed here.
+            form.Dispose();
+            info.Dispose();
         }
 
         private void HandleWriteToPlcToolStripButtonClick(object sender, EventArgs e)

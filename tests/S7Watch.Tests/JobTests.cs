@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -245,6 +246,7 @@ namespace S7Watch.Tests
             {
                 view.Show();
                 Form about = null;
+                Size imageSize = Size.Empty, clientSize = Size.Empty;
                 bool clicked = false, closedByTest = false;
                 timer.Tick += (sender, e) =>
                 {
@@ -259,6 +261,8 @@ namespace S7Watch.Tests
                         return;
                     }
                     clicked = true;
+                    imageSize = about.BackgroundImage.Size;
+                    clientSize = about.ClientSize;
                     typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
                         .Invoke(about, new object[] { EventArgs.Empty });
                 };
@@ -268,9 +272,10 @@ namespace S7Watch.Tests
 
                 timer.Stop();
                 Assert.NotNull(about);
-                Assert.Equal(Resources.Info.Size, about.BackgroundImage.Size);
-                Assert.Equal(Resources.Info.Size, about.ClientSize);
+                Assert.Equal(Resources.Info.Size, imageSize);
+                Assert.Equal(Resources.Info.Size, clientSize);
                 Assert.False(closedByTest);
+                Assert.True(about.IsDisposed);
             }
         }
     }
