@@ -263,9 +263,9 @@ public sealed partial class MainForm
 
     private void watchNodesDgv_DataError(object sender, DataGridViewDataErrorEventArgs e)
     {
-        // The box appears only when both the column and the row differ from the last reported
+        // The box appears unless the column and the row are both those of the last reported
         // cell, so repeated errors from one edit do not stack dialogs.
-        if (tmpC != e.ColumnIndex && tmpR != e.RowIndex)
+        if (tmpC != e.ColumnIndex || tmpR != e.RowIndex)
         {
             tmpC = e.ColumnIndex;
             tmpR = e.RowIndex;

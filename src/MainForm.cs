@@ -204,7 +204,10 @@ public sealed class MainForm : Form
     private void CellGridEditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
     {
         // Only the last row's editor gets the Enter handler, since the grid itself never adds rows
-        // (AllowUserToAddRows is false).
+        // (AllowUserToAddRows is false). The editing control is reused, so it never gets the
+        // handler twice.
+        e.Control.PreviewKeyDown -=
+            new PreviewKeyDownEventHandler(this.EditingControlPreviewKeyDown);
         if (_cellGrid.CurrentRow.Index == (_cellGrid.Rows.Count - 1))
         {
             e.Control.PreviewKeyDown += 
@@ -345,9 +348,9 @@ public sealed class MainForm : Form
 
     private void CellGridDataError(object sender, DataGridViewDataErrorEventArgs e)
     {
-        // A message box appears only when both the row and the column differ from the last
+        // A message box appears unless the row and the column are both those of the last
         // reported error, so a repeatedly failing cell does not reopen the box.
-        if ((e.ColumnIndex != this._lastErrorColumnIndex) &&
+        if ((e.ColumnIndex != this._lastErrorColumnIndex) ||
             (e.RowIndex != this._lastErrorRowIndex))
         {
             this._lastErrorColumnIndex = e.ColumnIndex;
