@@ -120,7 +120,7 @@ public sealed partial class MainForm
         newDocumentTsb.ImageTransparentColor = Color.Magenta;
         newDocumentTsb.Name = "newDocumentTsb";
         newDocumentTsb.Size = new Size(23, 22);
-        newDocumentTsb.Text = @"New Document";
+        newDocumentTsb.Text = @"Open Document";
         newDocumentTsb.Click += openDocumentTsb_Click;
         // 
         // openDocumentTsb
@@ -130,7 +130,7 @@ public sealed partial class MainForm
         openDocumentTsb.ImageTransparentColor = Color.Magenta;
         openDocumentTsb.Name = "openDocumentTsb";
         openDocumentTsb.Size = new Size(23, 22);
-        openDocumentTsb.Text = @"Open Document";
+        openDocumentTsb.Text = @"Save Document";
         openDocumentTsb.Click += newDocumentTsb_Click;
         // 
         // mainSpc
