@@ -9,7 +9,7 @@ namespace S7Watch
     {
         [FieldLabel( "LOGO!" )] Logo,
         [FieldLabel( "S7-200" )] S7200,
-        [FieldLabel( "" )] S7300_400,
+        [FieldLabel( "S7-300/400" )] S7300_400,
         [FieldLabel( "S7-1200" )] S71200,
         [FieldLabel( "S7-1500" )] S71500
     }

@@ -85,9 +85,8 @@ namespace S7Watch.Tests
             Assert.Equal(14, entryType.GetStandardValues().Count);
             Assert.False(entryType.IsValid("DWord"));
 
-            // A blank label falls back to the member's name.
             var deviceType = TypeDescriptor.GetProperties(typeof(WatchDevice))["Type"].Converter;
-            Assert.Equal("S7300_400", deviceType.ConvertToString(WatchDeviceType.S7300_400));
+            Assert.Equal("S7-300/400", deviceType.ConvertToString(WatchDeviceType.S7300_400));
             Assert.Equal("S7-1200", deviceType.ConvertToString(WatchDeviceType.S71200));
         }
 
