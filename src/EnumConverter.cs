@@ -90,6 +90,6 @@ public sealed class EnumConverter<T> : StringConverter
 
     public override bool IsValid(ITypeDescriptorContext context, object value)
     {
-        return nameToValue.ContainsKey(value as string);
+        return value is string && nameToValue.ContainsKey((string)value);
     }
 }
