@@ -85,7 +85,7 @@ public sealed class PlcWatchEntry : NotifyingObject
 	/// </summary>
 	/// <value>The type.</value>
 	[Category("Entry")]
-	[DefaultValue(WatchEntryType.Bool)]
+	[DefaultValue(WatchEntryType.Word)]
 	[Description("The type of the PLC data.")]
 	public WatchEntryType Type
 	{
