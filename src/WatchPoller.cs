@@ -209,6 +209,9 @@ public sealed class WatchPoller: NotifyingObject, IDisposable {
         // request.
         this.connection = null;
         this.device     = null;
+        // The timer is released and the project no longer holds this poller through its event.
+        this.timer.Dispose();
+        this.project.PropertyChanged -= this.HandleParentPropertyChanged;
       }
     }
   }
