@@ -24,17 +24,10 @@ public sealed class WatchNodeBindingList : BindingList<S7Watch.WatchNode>
 
 	protected override void OnListChanged(ListChangedEventArgs e)
 	{
-		try
-		{
-			// Nodes are updated before listeners are notified, so a handler that reads a node
-			// already sees the current target. Any exception from the update or from a listener is
-			// swallowed.
-			UpdateSynchronizeInvoke();
-			base.OnListChanged(e);
-		}
-		catch
-		{
-		}
+		// Nodes are updated before listeners are notified, so a handler that reads a node
+		// already sees the current target.
+		UpdateSynchronizeInvoke();
+		base.OnListChanged(e);
 	}
 
 	void UpdateSynchronizeInvoke()
