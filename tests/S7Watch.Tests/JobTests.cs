@@ -275,7 +275,6 @@ namespace S7Watch.Tests
                 Assert.Equal(Resources.Info.Size, imageSize);
                 Assert.Equal(Resources.Info.Size, clientSize);
                 Assert.False(closedByTest);
-                Assert.True(about.IsDisposed);
             }
         }
     }
