@@ -69,7 +69,7 @@ namespace S7Watch.Tests
         }
 
         [Fact]
-        public void J1_StartOpensMainViewOnANewProject()
+        public void StartOpensMainViewOnANewProject()
         {
             using (var view = new MainView())
             {
@@ -88,7 +88,7 @@ namespace S7Watch.Tests
         }
 
         [Fact]
-        public void J2_DeviceSettingsReconnectAndReportInTheStatusBar()
+        public void DeviceSettingsReconnectAndReportInTheStatusBar()
         {
             using (var view = new MainView())
             {
@@ -114,7 +114,7 @@ namespace S7Watch.Tests
         }
 
         [Fact]
-        public void J3_WatchListRowsAreAddedAndEditedInTheGrid()
+        public void WatchListRowsAreAddedAndEditedInTheGrid()
         {
             using (var view = new MainView())
             {
@@ -150,7 +150,7 @@ namespace S7Watch.Tests
         }
 
         [Fact]
-        public void J4_ReadFromPlcShowsValueBinAndHex()
+        public void ReadFromPlcShowsValueBinAndHex()
         {
             var project = VirtualProject(4);
             project.Entries.Add(new WatchEntry { Address = "DB1.DBW 0", Type = WatchEntryType.Word });
@@ -173,7 +173,7 @@ namespace S7Watch.Tests
         }
 
         [Fact]
-        public void J5_WriteToPlcWritesTheEditedValues()
+        public void WriteToPlcWritesTheEditedValues()
         {
             var monitor = new WatchMonitor(VirtualProject(5));
             var node = AddNode(monitor, "DB2.DBD 4");
@@ -188,7 +188,7 @@ namespace S7Watch.Tests
         }
 
         [Fact]
-        public void J6_AutoUpdateWritesChangedValuesAndReadsAll()
+        public void AutoUpdateWritesChangedValuesAndReadsAll()
         {
             var monitor = new WatchMonitor(VirtualProject(6));
             var changed = AddNode(monitor, "DB1.DBW 0");
@@ -210,7 +210,7 @@ namespace S7Watch.Tests
         }
 
         [Fact]
-        public void J7_J8_SaveThenOpenGivesTheProjectBack()
+        public void SaveThenOpenGivesTheProjectBack()
         {
             var project = new WatchProject { Interval = 250 };
             project.Device.Provider = WatchDeviceProvider.Virtual;
@@ -239,7 +239,7 @@ namespace S7Watch.Tests
         }
 
         [Fact]
-        public void J9_AboutShowsTheInfoImageUntilClicked()
+        public void AboutShowsTheInfoImageUntilClicked()
         {
             using (var view = new MainView())
             using (var timer = new Timer { Interval = 100 })
