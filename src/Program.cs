@@ -1,30 +1,24 @@
-/*
- * Starts the tool: the static constructor activates the assembly resolver before Main runs; Main
- * then sets the library license key and runs the main form.
- */
+using IPS7Lnk.Advanced;
 using System;
-using System.ComponentModel.Design;
-using System.ComponentModel.Design.Serialization;
 using System.Windows.Forms;
 
-using IPS7Lnk.Advanced;
-
-public static class Launcher
+public static class Program
 {
-
-	static Launcher()
+	/// <summary>
+	/// The resolver is activated in the static constructor so it is in place before Main touches
+	/// any referenced assembly types.
+	/// </summary>
+	static Program()
 	{
 		Lorvirix.AssemblyResolver.Activate();
 	}
 
-	/// <summary>
-	/// Der Haupteinstiegspunkt für die Anwendung.
-	/// </summary>
 	[STAThread]
 	public static void Main()
 	{
+		// license key for IPS7Lnk.dll
 		Licenser.LicenseKey = "YOUR-LICENSE-KEY";
-		
+
 		Application.EnableVisualStyles();
 		Application.SetCompatibleTextRenderingDefault(false);
 		Application.Run(new MainForm());
