@@ -369,7 +369,7 @@ public sealed partial class MainForm
 
         if (sfd.ShowDialog() == DialogResult.OK)
         {
-            currentDocument.Save2(sfd.FileName);
+            currentDocument.Save(sfd.FileName);
         }
     }
 

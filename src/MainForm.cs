@@ -424,7 +424,7 @@ public sealed class MainForm : Form
         if (dialog.ShowDialog() == DialogResult.OK)
         {
             // Only the current _config is saved; the grid edit has already been ended above.
-            this._config.Save2(dialog.FileName);
+            this._config.Save(dialog.FileName);
         }
     }
 

@@ -3,7 +3,7 @@
  * which owns one PlcDeviceSettings end point, plus an entry list and a refresh interval. Each
  * parent subscribes to its child's PropertyChanged and re-raises it with the child's element name
  * prefixed, so listeners on the root see nested edits. FromXml and ToXml mirror each other level
- * by level, and Load and Save2 wrap them in an XDocument. CreateDevice turns the device settings
+ * by level, and Load and Save wrap them in an XDocument. CreateDevice turns the device settings
  * into a library device object, while TextChunker and the converters support display and editing.
  */
 using System;
@@ -175,7 +175,7 @@ public sealed class WatchConfig : NotifyingObject
         return result;
     }
 
-    public void Save2(string filePath)
+    public void Save(string filePath)
     {
         // Overwrites the file with a document whose only root is the ToXml result.
         new XDocument(new object[] { ToXml() }).Save(filePath);

@@ -103,7 +103,7 @@ public sealed class WatchConfiguration : ObservableObject {
         return configuration;
     }
 
-    public void Save2(string file) {
+    public void Save(string file) {
         new XDocument(ToXml()).Save(file);
     }
 
