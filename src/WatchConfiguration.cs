@@ -9,7 +9,7 @@ using S7Watch;
 /// Watch setup saved as a "Watch" XML root holding an Interval attribute, one Device element and an
 /// Entries list.
 /// </summary>
-public sealed class WatchConfiguration : ObservableObject {
+public sealed class WatchConfiguration : Observable {
     private WatchDevice device;
     private EntryList entries;
     private int interval;

@@ -9,7 +9,7 @@ using S7Watch;
 /// PLC target description. Its changes bubble up as "EndPoint.&lt;name&gt;" through
 /// OnEndPointPropertyChanged.
 /// </summary>
-public sealed class WatchDevice : ObservableObject {
+public sealed class WatchDevice : Observable {
     private WatchConnectionType channel;
     private DeviceEndPoint endPoint;
     private WatchDeviceProvider provider;
