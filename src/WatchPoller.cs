@@ -351,7 +351,7 @@ public sealed class WatchPoller: NotifyingObject, IDisposable {
       this.connection.Close();
     }
     // create and open new connection
-    this.device = this.project.Device.GetPlcDevice();
+    this.device = this.project.Device.CreateDevice();
     // If no connection is created, the field stays null and InvokeTimerAction skips later actions.
     this.connection = this.device!=null ? this.device.CreateConnection() : null;
     if(this.connection!=null) {
