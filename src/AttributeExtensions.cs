@@ -69,7 +69,7 @@ public static class AttributeExtensions
     /// <param name="inherit">true to search this member's inheritance chain to find the attributes; otherwise, false. This parameter is ignored for properties and events.</param>
     /// <returns>The first custom attribute of the specified type.</returns>
     /// <exception cref="ArgumentNullException">e is null.</exception>
-    public static T GetAttribute2<T>(ICustomAttributeProvider e, bool inherit) where T : Attribute
+    public static T GetAttribute<T>(ICustomAttributeProvider e, bool inherit) where T : Attribute
     {
         if (e == null)
         {
