@@ -28,8 +28,8 @@ public sealed partial class MainForm
         DataGridViewCellStyle dataGridViewCellStyle1 = new DataGridViewCellStyle();
         DataGridViewCellStyle dataGridViewCellStyle2 = new DataGridViewCellStyle();
         ComponentResourceManager resources = new ComponentResourceManager(typeof(MainForm));
-        newDocumentTsb = new ToolStripButton();
         openDocumentTsb = new ToolStripButton();
+        saveDocumentTsb = new ToolStripButton();
         mainPag = new PropertyGrid();
         watchNodesDgv = new DataGridView();
         imageColumn = new DataGridViewImageColumn();
@@ -106,32 +106,32 @@ public sealed partial class MainForm
         //
         toolStrip4.Dock = DockStyle.Fill;
         toolStrip4.GripStyle = ToolStripGripStyle.Hidden;
-        toolStrip4.Items.AddRange(new ToolStripItem[] { newDocumentTsb, openDocumentTsb });
+        toolStrip4.Items.AddRange(new ToolStripItem[] { openDocumentTsb, saveDocumentTsb });
         toolStrip4.Location = new Point(0, 20);
         toolStrip4.Name = "toolStrip4";
         toolStrip4.Size = new Size(274, 25);
         toolStrip4.TabIndex = 0;
         toolStrip4.Text = @"toolStrip4";
         // 
-        // newDocumentTsb
-        // 
-        newDocumentTsb.DisplayStyle = ToolStripItemDisplayStyle.Image;
-        newDocumentTsb.Image = ImageResources.Bitmap09();
-        newDocumentTsb.ImageTransparentColor = Color.Magenta;
-        newDocumentTsb.Name = "newDocumentTsb";
-        newDocumentTsb.Size = new Size(23, 22);
-        newDocumentTsb.Text = @"Open Document";
-        newDocumentTsb.Click += openDocumentTsb_Click;
-        // 
         // openDocumentTsb
         // 
         openDocumentTsb.DisplayStyle = ToolStripItemDisplayStyle.Image;
-        openDocumentTsb.Image = ImageResources.Bitmap11();
+        openDocumentTsb.Image = ImageResources.Bitmap09();
         openDocumentTsb.ImageTransparentColor = Color.Magenta;
         openDocumentTsb.Name = "openDocumentTsb";
         openDocumentTsb.Size = new Size(23, 22);
-        openDocumentTsb.Text = @"Save Document";
-        openDocumentTsb.Click += newDocumentTsb_Click;
+        openDocumentTsb.Text = @"Open Document";
+        openDocumentTsb.Click += openDocumentTsb_Click;
+        // 
+        // saveDocumentTsb
+        // 
+        saveDocumentTsb.DisplayStyle = ToolStripItemDisplayStyle.Image;
+        saveDocumentTsb.Image = ImageResources.Bitmap11();
+        saveDocumentTsb.ImageTransparentColor = Color.Magenta;
+        saveDocumentTsb.Name = "saveDocumentTsb";
+        saveDocumentTsb.Size = new Size(23, 22);
+        saveDocumentTsb.Text = @"Save Document";
+        saveDocumentTsb.Click += saveDocumentTsb_Click;
         // 
         // mainSpc
         // 
@@ -394,8 +394,8 @@ public sealed partial class MainForm
     private PropertyGrid mainPag;
     private DataGridView watchNodesDgv;
     private BindingSource watchNodesBindingSource;
-    private ToolStripButton newDocumentTsb;
     private ToolStripButton openDocumentTsb;
+    private ToolStripButton saveDocumentTsb;
     private ToolStripButton removeNodesTsb;
     private ToolStripButton addNodesTsb;
     private ToolStripStatusLabel pageNameLbl;

@@ -353,7 +353,7 @@ public sealed partial class MainForm
         ExecuteInThread(watchNodes.RemoveNodes);
     }
 
-    private void newDocumentTsb_Click(object sender, EventArgs e)
+    private void saveDocumentTsb_Click(object sender, EventArgs e)
     {
         watchNodesDgv.EndEdit();
         SaveFileDialog sfd = new SaveFileDialog
