@@ -36,8 +36,8 @@ public sealed partial class MainForm
         addressColumn = new DataGridViewTextBoxColumn();
         typeColumn = new DataGridViewComboBoxColumn();
         valueColumn = new DataGridViewTextBoxColumn();
-        decimalColumn = new DataGridViewTextBoxColumn();
         binaryColumn = new DataGridViewTextBoxColumn();
+        hexColumn = new DataGridViewTextBoxColumn();
         watchNodesBindingSource = new BindingSource(components);
         removeNodesTsb = new ToolStripButton();
         addNodesTsb = new ToolStripButton();
@@ -206,7 +206,7 @@ public sealed partial class MainForm
         watchNodesDgv.BackgroundColor = SystemColors.Control;
         watchNodesDgv.BorderStyle = BorderStyle.Fixed3D;
         watchNodesDgv.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
-        watchNodesDgv.Columns.AddRange(new DataGridViewColumn[] { imageColumn, addressColumn, typeColumn, valueColumn, decimalColumn, binaryColumn });
+        watchNodesDgv.Columns.AddRange(new DataGridViewColumn[] { imageColumn, addressColumn, typeColumn, valueColumn, binaryColumn, hexColumn });
         watchNodesDgv.DataSource = watchNodesBindingSource;
         watchNodesDgv.Dock = DockStyle.Fill;
         watchNodesDgv.EditMode = DataGridViewEditMode.EditOnEnter;
@@ -257,19 +257,19 @@ public sealed partial class MainForm
         valueColumn.HeaderText = @"Value";
         valueColumn.Name = "valueColumn";
         // 
-        // decimalColumn
-        // 
-        decimalColumn.DataPropertyName = "Value";
-        decimalColumn.HeaderText = @"Dezimal";
-        decimalColumn.Name = "decimalColumn";
-        decimalColumn.ReadOnly = true;
-        // 
         // binaryColumn
         // 
         binaryColumn.DataPropertyName = "Value";
-        binaryColumn.HeaderText = @"Hex";
+        binaryColumn.HeaderText = @"Dezimal";
         binaryColumn.Name = "binaryColumn";
         binaryColumn.ReadOnly = true;
+        // 
+        // hexColumn
+        // 
+        hexColumn.DataPropertyName = "Value";
+        hexColumn.HeaderText = @"Hex";
+        hexColumn.Name = "hexColumn";
+        hexColumn.ReadOnly = true;
         // 
         // watchNodesBindingSource
         // 
@@ -403,8 +403,8 @@ public sealed partial class MainForm
     private DataGridViewTextBoxColumn addressColumn;
     private DataGridViewComboBoxColumn typeColumn;
     private DataGridViewTextBoxColumn valueColumn;
-    private DataGridViewTextBoxColumn decimalColumn;
     private DataGridViewTextBoxColumn binaryColumn;
+    private DataGridViewTextBoxColumn hexColumn;
     private ToolStripButton autoRefreshTsb;
     private ToolStripSeparator toolStripSeparator;
     private ToolStripButton aboutTsb;

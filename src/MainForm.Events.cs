@@ -148,13 +148,13 @@ public sealed partial class MainForm
             }
             e.FormattingApplied = true;
         }
-        else if (columnIndex == decimalColumn.Index)
+        else if (columnIndex == binaryColumn.Index)
         {
             // This column shows the raw bytes as bit groups, not a decimal number.
             e.Value = RenderBinary(node);
             e.FormattingApplied = true;
         }
-        else if (columnIndex == binaryColumn.Index)
+        else if (columnIndex == hexColumn.Index)
         {
             e.Value = RenderHexa(node);
             e.FormattingApplied = true;
