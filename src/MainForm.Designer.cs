@@ -44,7 +44,7 @@ public sealed partial class MainForm
         toolStripSeparator = new ToolStripSeparator();
         autoRefreshTsb = new ToolStripButton();
         aboutTsb = new ToolStripButton();
-        pageNameLbl = new ToolStripStatusLabel();
+        statusLbl = new ToolStripStatusLabel();
         label1 = new Label();
         label2 = new Label();
         toolStrip4 = new ToolStrip();
@@ -339,7 +339,7 @@ public sealed partial class MainForm
         // 
         mainStatusSsp.AccessibleName = @"mainStatusSsp";
         mainStatusSsp.BackColor = Color.Transparent;
-        mainStatusSsp.Items.AddRange(new ToolStripItem[] { pageNameLbl });
+        mainStatusSsp.Items.AddRange(new ToolStripItem[] { statusLbl });
         mainStatusSsp.Location = new Point(0, 339);
         mainStatusSsp.MinimumSize = new Size(834, 22);
         mainStatusSsp.Name = "mainStatusSsp";
@@ -348,13 +348,13 @@ public sealed partial class MainForm
         mainStatusSsp.Text = @"mainStatusSsp";
         mainStatusSsp.Paint += mainStatusSsp_Paint;
         // 
-        // pageNameLbl
+        // statusLbl
         // 
-        pageNameLbl.BackColor = Color.Transparent;
-        pageNameLbl.Name = "pageNameLbl";
-        pageNameLbl.Size = new Size(39, 17);
-        pageNameLbl.Text = @"Ready";
-        pageNameLbl.TextAlign = ContentAlignment.TopLeft;
+        statusLbl.BackColor = Color.Transparent;
+        statusLbl.Name = "statusLbl";
+        statusLbl.Size = new Size(39, 17);
+        statusLbl.Text = @"Ready";
+        statusLbl.TextAlign = ContentAlignment.TopLeft;
         // 
         // MainForm
         // 
@@ -398,7 +398,7 @@ public sealed partial class MainForm
     private ToolStripButton saveDocumentTsb;
     private ToolStripButton removeNodesTsb;
     private ToolStripButton addNodesTsb;
-    private ToolStripStatusLabel pageNameLbl;
+    private ToolStripStatusLabel statusLbl;
     private DataGridViewImageColumn imageColumn;
     private DataGridViewTextBoxColumn addressColumn;
     private DataGridViewComboBoxColumn typeColumn;

@@ -50,8 +50,8 @@ public sealed partial class MainForm
         }
         ExecuteInThread(() =>
                              {
-                                 pageNameLbl.BackColor = statusColor;
-                                 pageNameLbl.Text = statusText;
+                                 statusLbl.BackColor = statusColor;
+                                 statusLbl.Text = statusText;
                              });
         return true;
     }
@@ -421,8 +421,8 @@ public sealed partial class MainForm
     {
         ExecuteInThread(() =>
         {
-            pageNameLbl.BackColor = Color.Transparent;
-            pageNameLbl.Text = currentStatus;
+            statusLbl.BackColor = Color.Transparent;
+            statusLbl.Text = currentStatus;
         });
     }
     #endregion
