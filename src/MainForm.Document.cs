@@ -15,8 +15,8 @@ public sealed partial class MainForm : Form
 	/// Column and row of the last data error shown; null means none was shown since the last edit
 	/// ended.
 	/// </summary>
-	private int? tmpC = null;
-	private int? tmpR = null;
+	private int? lastErrorColumn = null;
+	private int? lastErrorRow = null;
 	private ISynchronizedSource watchNodes;
 	private WatchConfiguration currentDocument;
 	private Color statusColor;

@@ -110,8 +110,8 @@ public sealed partial class MainForm
             if (control != null) control.PreviewKeyDown -= watchNodesDgv_PreviewKeyDown;
             // Clearing the last reported cell lets the next data error on any cell show its
             // message again.
-            tmpC = null;
-            tmpR = null;
+            lastErrorColumn = null;
+            lastErrorRow = null;
         }
         catch (IndexOutOfRangeException)
         {
@@ -265,10 +265,10 @@ public sealed partial class MainForm
     {
         // The box appears unless the column and the row are both those of the last reported
         // cell, so repeated errors from one edit do not stack dialogs.
-        if (tmpC != e.ColumnIndex || tmpR != e.RowIndex)
+        if (lastErrorColumn != e.ColumnIndex || lastErrorRow != e.RowIndex)
         {
-            tmpC = e.ColumnIndex;
-            tmpR = e.RowIndex;
+            lastErrorColumn = e.ColumnIndex;
+            lastErrorRow = e.RowIndex;
             MessageBox.Show(string.Format("Please check the syntax of your entry in row{0}.\r\n{1}",
                                           e.RowIndex,
                                           e.Exception.Message),
