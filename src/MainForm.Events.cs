@@ -166,10 +166,10 @@ public sealed partial class MainForm
     /// {0x01, 0x02} the text is 00000010 followed by 00000001 before chunking. Each byte is already
     /// padded to 8 digits, so the outer PadLeft only matters when there are no bytes.
     /// </summary>
-    private string RenderBinary(WatchNode nod)
+    private string RenderBinary(WatchNode node)
     {
         var builder = new StringBuilder();
-        var bytes = nod.GetValueBytes();
+        var bytes = node.GetValueBytes();
         for (int i = bytes.Length - 1; i >= 0; i--)
         {
             builder.Append(Convert.ToString(bytes[i], 2).PadLeft(8, '0'));
@@ -181,10 +181,10 @@ public sealed partial class MainForm
     /// Same byte order as RenderBinary. For bytes {0x01, 0x02} the result is "0x0201" after
     /// chunking and trimming.
     /// </summary>
-    private string RenderHexa(WatchNode nod)
+    private string RenderHexa(WatchNode node)
     {
         var builder = new StringBuilder();
-        var bytes = nod.GetValueBytes();
+        var bytes = node.GetValueBytes();
         for (int i = bytes.Length - 1; i >= 0; i--)
         {
             builder.Append(bytes[i].ToString("X2"));
@@ -288,7 +288,7 @@ public sealed partial class MainForm
         // action reads the nodes.
         if (watchNodesDgv.IsCurrentCellInEditMode)
         {
-            bool result = watchNodesDgv.EndEdit();
+            watchNodesDgv.EndEdit();
         }
     }
 

@@ -108,10 +108,10 @@ public sealed class MainForm : Form
             {
                 owner = RuntimeInit.jo(398038781);
             }
-            IPlcValue provider2 = provider as IPlcValue;
-            if (provider2 != null)
+            IPlcValue value = provider as IPlcValue;
+            if (value != null)
             {
-                owner = string.Format(RuntimeInit.jo(398038732), provider2.Type.Address);
+                owner = string.Format(RuntimeInit.jo(398038732), value.Type.Address);
             }
             tip = string.Format(RuntimeInit.jo(398038562), owner, provider.Status.Text);
         }
@@ -272,15 +272,15 @@ public sealed class MainForm : Form
             }
             else if (index == _colWatchValue.Index)
             {
-                object obj2 = node.Value;
-                if (obj2 is DateTime)
+                object value = node.Value;
+                if (value is DateTime)
                 {
-                    DateTime time = (DateTime)obj2;
+                    DateTime time = (DateTime)value;
                     e.Value = time.ToString(RuntimeInit.jo(398038529));
                 }
-                else if (obj2 is TimeSpan)
+                else if (value is TimeSpan)
                 {
-                    TimeSpan span = (TimeSpan)obj2;
+                    TimeSpan span = (TimeSpan)value;
                     e.Value = span.ToString(RuntimeInit.jo(398038627));
                 }
                 else
@@ -369,7 +369,7 @@ public sealed class MainForm : Form
         // is clicked.
         if (_cellGrid.IsCurrentCellInEditMode)
         {
-            bool flag = this._cellGrid.EndEdit();
+            this._cellGrid.EndEdit();
         }
     }
 
