@@ -2,7 +2,7 @@
  * Hosts the watch editor: a property grid edits the loaded WatchConfig while a DataGridView, bound
  * through _sourceWatch to the node list of a WatchPoller built from that config, edits and shows
  * the watched entries. LoadConfig runs at startup and after every Open; it disposes the old poller
- * and rebinds both grids, so the fields _config and _vars always belong together. Read and Write
+ * and rebinds both grids, so the fields _config and _poller always belong together. Read and Write
  * first commit the grid edit and then run the poller's bulk call through InvokeIfRequired. Status
  * text and the status strip colour come from the PLC notification callbacks and are applied on the
  * UI thread or on the next strip repaint.
@@ -27,7 +27,7 @@ public sealed class MainForm : Form
     /// Replaced on every LoadConfig; the previous instance is disposed first, and OnClosing stops
     /// the current one.
     /// </summary>
-    private WatchPoller _vars;
+    private WatchPoller _poller;
     private WatchConfig _config;
     /// <summary>
     /// Written by EvaluateStatus and LoadConfig, but only copied to the strip in StatusStripPaint,
@@ -87,7 +87,7 @@ public sealed class MainForm : Form
         // The poller is stopped only when no handler cancelled the close.
         if (!e.Cancel)
         {
-            _vars.Stop();
+            _poller.Stop();
         }
     }
 
@@ -197,8 +197,8 @@ public sealed class MainForm : Form
     {
         // The poller's enabled state mirrors the toggle; LoadConfig copies the same state into
         // each new poller.
-        _vars.IsEnabled = _watchButton.Checked;
-        _watchButton.Image = ((_vars.IsEnabled) ? Images.fj() : Images.fi());
+        _poller.IsEnabled = _watchButton.Checked;
+        _watchButton.Image = ((_poller.IsEnabled) ? Images.fj() : Images.fi());
     }
 
     private void CellGridEditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
@@ -313,7 +313,7 @@ public sealed class MainForm : Form
             {
                 DataGridViewRow row = _cellGrid.Rows[_cellGrid.Rows.Count - 1];
                 // Appending to the poller's list adds the grid row through the binding source.
-                _vars.Nodes.Add(this.CreateNextNode(row.DataBoundItem as WatchNode));
+                _poller.Nodes.Add(this.CreateNextNode(row.DataBoundItem as WatchNode));
             }
         }
     }
@@ -405,7 +405,7 @@ public sealed class MainForm : Form
         // Ends the edit first so a value still being typed reaches its node before the read.
         _cellGrid.EndEdit();
         this.SetStatus(RuntimeInit.jo(398038889));
-        this.InvokeIfRequired(new Action(_vars.ReadAllValues));
+        this.InvokeIfRequired(new Action(_poller.ReadAllValues));
     }
 
     private void SaveButtonClick(object sender, EventArgs e)
@@ -460,7 +460,7 @@ public sealed class MainForm : Form
         // Ends the edit first so the value being typed is among those written.
         _cellGrid.EndEdit();
         this.SetStatus(RuntimeInit.jo(398038179));
-        this.InvokeIfRequired(new Action(_vars.WriteAllValues));
+        this.InvokeIfRequired(new Action(_poller.WriteAllValues));
     }
 
     /// <summary>
@@ -489,24 +489,24 @@ public sealed class MainForm : Form
     {
         // Clears the error colour left by the previous configuration.
         _statusBack = Color.Transparent;
-        if (this._vars != null)
+        if (this._poller != null)
         {
             // The old poller is disposed before the new one is made, so the two never run at once.
-            this._vars.Dispose();
+            this._poller.Dispose();
         }
-        this._vars = null;
+        this._poller = null;
         this._config = config;
         this._propGrid.SelectedObject = config;
         this._propGrid.ExpandAllGridItems();
-        this._vars = new WatchPoller(config);
+        this._poller = new WatchPoller(config);
         // Gives the poller the form as its synchronizing object.
-        this._vars.SynchronizeInvoke = this;
-        this._vars.IsEnabled = this._watchButton.Checked;
-        this._sourceWatch.DataSource = this._vars.Nodes;
+        this._poller.SynchronizeInvoke = this;
+        this._poller.IsEnabled = this._watchButton.Checked;
+        this._sourceWatch.DataSource = this._poller.Nodes;
         // Adds one empty node when the list is empty, so there is always a row to type into.
-        if (this._vars.Nodes.Count == 0)
+        if (this._poller.Nodes.Count == 0)
         {
-            this._vars.Nodes.Add(new WatchNode());
+            this._poller.Nodes.Add(new WatchNode());
         }
     }
 
