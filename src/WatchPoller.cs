@@ -147,7 +147,7 @@ public sealed class WatchPoller: NotifyingObject, IDisposable {
   /// Performs a one-time read of all watch variable values.
   /// </summary>
   public void ReadAllValues() {
-    this.InvokeTimerAction(delegate { PerformUpdate(); });
+    this.InvokeTimerAction(delegate { ReadUpdate(); });
   }
 
   /// <summary>
@@ -189,7 +189,7 @@ public sealed class WatchPoller: NotifyingObject, IDisposable {
   /// Performs a one-time write of all watch variable values.
   /// </summary>
   public void WriteAllValues() {
-    this.InvokeTimerAction(delegate { ReinitUpdate(); });
+    this.InvokeTimerAction(delegate { WriteUpdate(); });
   }
 
   /// <summary>
@@ -266,7 +266,7 @@ public sealed class WatchPoller: NotifyingObject, IDisposable {
   /// Reads IO and updates monitored variables. This method must never be
   /// called manually but instead by one of the update helper methods.
   /// </summary>
-  private void PerformUpdate() {
+  private void ReadUpdate() {
     foreach(var node in this.nodes) {
       // Pending edits are dropped before the read, so after a full read each node reflects the PLC
       // value.
@@ -307,7 +307,7 @@ public sealed class WatchPoller: NotifyingObject, IDisposable {
   /// This method must never be called manually but instead by one of the update
   /// helper methods.
   /// </summary>
-  private void ReinitUpdate() {
+  private void WriteUpdate() {
     foreach(var node in this.nodes) {
       // Unlike RelayUpdate, this takes every node regardless of CanRelay or AllowWrite and writes
       // without reading back.
