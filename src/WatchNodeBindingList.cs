@@ -7,14 +7,14 @@ using System.ComponentModel;
 /// </summary>
 public sealed class WatchNodeBindingList : BindingList<S7Watch.WatchNode>
 {
-	private ISynchronizedSource f;
+	private ISynchronizedSource owner;
 
-	public WatchNodeBindingList(ISynchronizedSource pSynchronizeForm)
+	public WatchNodeBindingList(ISynchronizedSource owner)
 	{
-		f = pSynchronizeForm;
+		this.owner = owner;
 		// Subscribing here makes every node pick up the owner's invoke target again whenever the
 		// owner raises this event, not only when the list changes.
-		f.AddSystemHandler(new EventHandler(SynchronizeForm_SynchronizeInvoke));
+		owner.AddSystemHandler(new EventHandler(SynchronizeForm_SynchronizeInvoke));
 	}
 
 	void SynchronizeForm_SynchronizeInvoke(object sender, EventArgs e)
@@ -35,7 +35,7 @@ public sealed class WatchNodeBindingList : BindingList<S7Watch.WatchNode>
 		for (int i = 0; i < this.Count; i++)
 		{
 			// This goes over every item on each change, so the cost grows with the list length.
-			this.Items[i].SynchronizeInvoke = this.f.SynchronizeInvoke;
+			this.Items[i].SynchronizeInvoke = this.owner.SynchronizeInvoke;
 		}
 	}
 }
