@@ -47,7 +47,7 @@ internal sealed class ImageResources
 	/// <summary>
 	///   Looks up a localized resource of type System.Drawing.Bitmap.
 	/// </summary>
-	internal static System.Drawing.Bitmap Bitmap01()
+	internal static System.Drawing.Bitmap About()
 	{
 		object obj = GetResourceManager().GetObject(StringTable.Get(-926001758), resourceCulture);
 		return ((System.Drawing.Bitmap)(obj));
@@ -62,13 +62,13 @@ internal sealed class ImageResources
 		return ((System.Drawing.Icon)(obj));
 	}
 
-	internal static System.Drawing.Bitmap Bitmap02()
+	internal static System.Drawing.Bitmap AutoRefreshOff()
 	{
 		object obj = GetResourceManager().GetObject(StringTable.Get(-926001294), resourceCulture);
 		return ((System.Drawing.Bitmap)(obj));
 	}
 
-	internal static System.Drawing.Bitmap Bitmap03()
+	internal static System.Drawing.Bitmap AutoRefreshOn()
 	{
 		object obj = GetResourceManager().GetObject(StringTable.Get(-926001021), resourceCulture);
 		return ((System.Drawing.Bitmap)(obj));
@@ -98,25 +98,25 @@ internal sealed class ImageResources
 		return ((System.Drawing.Bitmap)(obj));
 	}
 
-	internal static System.Drawing.Bitmap Bitmap08()
+	internal static System.Drawing.Bitmap AboutPopup()
 	{
 		object obj = GetResourceManager().GetObject(StringTable.Get(-926000922), resourceCulture);
 		return ((System.Drawing.Bitmap)(obj));
 	}
 
-	internal static System.Drawing.Bitmap Bitmap09()
+	internal static System.Drawing.Bitmap OpenDocument()
 	{
 		object obj = GetResourceManager().GetObject(StringTable.Get(-926002664), resourceCulture);
 		return ((System.Drawing.Bitmap)(obj));
 	}
 
-	internal static System.Drawing.Bitmap Bitmap10()
+	internal static System.Drawing.Bitmap RemoveNodes()
 	{
 		object obj = GetResourceManager().GetObject(StringTable.Get(-926000903), resourceCulture);
 		return ((System.Drawing.Bitmap)(obj));
 	}
 
-	internal static System.Drawing.Bitmap Bitmap11()
+	internal static System.Drawing.Bitmap SaveDocument()
 	{
 		object obj = GetResourceManager().GetObject(StringTable.Get(-926002635), resourceCulture);
 		return ((System.Drawing.Bitmap)(obj));
@@ -128,13 +128,13 @@ internal sealed class ImageResources
 		return ((System.Drawing.Bitmap)(obj));
 	}
 
-	internal static System.Drawing.Bitmap Bitmap13()
+	internal static System.Drawing.Bitmap Undefined()
 	{
 		object obj = GetResourceManager().GetObject(StringTable.Get(-926001127), resourceCulture);
 		return ((System.Drawing.Bitmap)(obj));
 	}
 
-	internal static System.Drawing.Bitmap Bitmap14()
+	internal static System.Drawing.Bitmap AddNodes()
 	{
 		object obj = GetResourceManager().GetObject(StringTable.Get(-926001111), resourceCulture);
 		return ((System.Drawing.Bitmap)(obj));

@@ -116,7 +116,7 @@ public sealed partial class MainForm
         // openDocumentTsb
         // 
         openDocumentTsb.DisplayStyle = ToolStripItemDisplayStyle.Image;
-        openDocumentTsb.Image = ImageResources.Bitmap09();
+        openDocumentTsb.Image = ImageResources.OpenDocument();
         openDocumentTsb.ImageTransparentColor = Color.Magenta;
         openDocumentTsb.Name = "openDocumentTsb";
         openDocumentTsb.Size = new Size(23, 22);
@@ -126,7 +126,7 @@ public sealed partial class MainForm
         // saveDocumentTsb
         // 
         saveDocumentTsb.DisplayStyle = ToolStripItemDisplayStyle.Image;
-        saveDocumentTsb.Image = ImageResources.Bitmap11();
+        saveDocumentTsb.Image = ImageResources.SaveDocument();
         saveDocumentTsb.ImageTransparentColor = Color.Magenta;
         saveDocumentTsb.Name = "saveDocumentTsb";
         saveDocumentTsb.Size = new Size(23, 22);
@@ -230,7 +230,7 @@ public sealed partial class MainForm
         dataGridViewCellStyle2.Alignment = DataGridViewContentAlignment.MiddleCenter;
         imageColumn.DefaultCellStyle = dataGridViewCellStyle2;
         imageColumn.HeaderText = string.Empty;
-        imageColumn.Image = ImageResources.Bitmap13();
+        imageColumn.Image = ImageResources.Undefined();
         imageColumn.Name = "statusImageColumn";
         imageColumn.ReadOnly = true;
         imageColumn.Resizable = DataGridViewTriState.False;
@@ -287,7 +287,7 @@ public sealed partial class MainForm
         // 
         // removeNodesTsb
         // 
-        removeNodesTsb.Image = ImageResources.Bitmap10();
+        removeNodesTsb.Image = ImageResources.RemoveNodes();
         removeNodesTsb.ImageTransparentColor = Color.Magenta;
         removeNodesTsb.Name = "removeNodesTsb";
         removeNodesTsb.Size = new Size(106, 22);
@@ -296,7 +296,7 @@ public sealed partial class MainForm
         // 
         // addNodesTsb
         // 
-        addNodesTsb.Image = ImageResources.Bitmap14();
+        addNodesTsb.Image = ImageResources.AddNodes();
         addNodesTsb.ImageTransparentColor = Color.Magenta;
         addNodesTsb.Name = "addNodesTsb";
         addNodesTsb.Size = new Size(93, 22);
@@ -311,7 +311,7 @@ public sealed partial class MainForm
         // autoRefreshTsb
         // 
         autoRefreshTsb.CheckOnClick = true;
-        autoRefreshTsb.Image = ImageResources.Bitmap02();
+        autoRefreshTsb.Image = ImageResources.AutoRefreshOff();
         autoRefreshTsb.ImageTransparentColor = Color.Magenta;
         autoRefreshTsb.Name = "autoRefreshTsb";
         autoRefreshTsb.Size = new Size(94, 22);
@@ -323,7 +323,7 @@ public sealed partial class MainForm
         // 
         aboutTsb.Alignment = ToolStripItemAlignment.Right;
         aboutTsb.DisplayStyle = ToolStripItemDisplayStyle.Image;
-        aboutTsb.Image = ImageResources.Bitmap01();
+        aboutTsb.Image = ImageResources.About();
         aboutTsb.ImageTransparentColor = Color.Magenta;
         aboutTsb.Name = "aboutTsb";
         aboutTsb.Size = new Size(23, 22);

@@ -63,8 +63,8 @@ public sealed partial class MainForm
     {
         watchNodes.IsEnabled = autoRefreshTsb.Checked;
         autoRefreshTsb.Image = watchNodes.IsEnabled
-                                      ? ImageResources.Bitmap03()
-                                      : ImageResources.Bitmap02();
+                                      ? ImageResources.AutoRefreshOn()
+                                      : ImageResources.AutoRefreshOff();
     }
 
     #endregion
@@ -375,7 +375,7 @@ public sealed partial class MainForm
 
     private void aboutTsb_Click(object sender, EventArgs e)
     {
-        var popupImage = ImageResources.Bitmap08();
+        var popupImage = ImageResources.AboutPopup();
         var popupForm = new Form
         {
             BackgroundImage = popupImage,
