@@ -45,8 +45,8 @@ namespace S7Watch {
             // Type is applied after Address, so a stored type wins over one inferred from the
             // address and may rebuild the address.
             if (type    != null) entry.Type =
-                (S7Watch.WatchEntryType) System.Enum.Parse
-                    (typeof(S7Watch.WatchEntryType), type.Value);
+                (WatchEntryType) System.Enum.Parse
+                    (typeof(WatchEntryType), type.Value);
 
             return entry;
         }
@@ -75,20 +75,20 @@ namespace S7Watch {
         /// </summary>
         private static PlcRawType GetRawType(WatchEntryType type) {
             if (type == WatchEntryType.Bool )
-                return IPS7Lnk.Advanced.PlcRawType.Bit;
+                return PlcRawType.Bit;
 
             if (type == WatchEntryType.Byte || type == WatchEntryType.Char ||
                 type == WatchEntryType.DateTime || type == WatchEntryType.String)
-                return IPS7Lnk.Advanced.PlcRawType.Byte;
+                return PlcRawType.Byte;
 
             if (type == WatchEntryType.Int  || type == WatchEntryType.Word
                 || type == WatchEntryType.Date)
-                return IPS7Lnk.Advanced.PlcRawType.Short;
+                return PlcRawType.Short;
 
             if (type == WatchEntryType.DInt || type == WatchEntryType.DWord ||
                 type == WatchEntryType.Real || type == WatchEntryType.Double ||
                 type == WatchEntryType.Time || type == WatchEntryType.TimeOfDay)
-                return IPS7Lnk.Advanced.PlcRawType.Int;
+                return PlcRawType.Int;
 
             // Any entry type not listed above is rejected.
             throw new System.ArgumentException();
