@@ -106,9 +106,9 @@ namespace S7Watch {
         /// </summary>
         public void Stop() {
             if (isEnabled) lock (SyncRoot) {
-                // A due time and period of -1 disable the timer without disposing it, so Start can
-                // reuse it.
-                timer.Change(-1, -1);
+                // An infinite due time and period disable the timer without disposing it, so Start
+                // can reuse it.
+                timer.Change(Timeout.Infinite, Timeout.Infinite);
                 isEnabled = false;
             }
         }
