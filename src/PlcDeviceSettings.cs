@@ -89,7 +89,7 @@ public sealed class PlcDeviceSettings : NotifyingObject {
     set         {
       // An out-of-range rack is replaced rather than rejected. For example, 70000 or -1 becomes 0,
       // and it only notifies if the stored rack was not already 0.
-      if(value<0 || value>65535) {
+      if(value<ushort.MinValue || value>ushort.MaxValue) {
         value = 0;
       }
       if(this.rack!=value) {
@@ -114,7 +114,7 @@ public sealed class PlcDeviceSettings : NotifyingObject {
     get         { return this.slot; }
     set         {
       // Same rule as Rack but falling back to 2, so a slot of -5 is stored as 2.
-      if(value<0 || value>65535) {
+      if(value<ushort.MinValue || value>ushort.MaxValue) {
         value = 2;
       }
       if(this.slot!=value) {
