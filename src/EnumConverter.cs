@@ -73,9 +73,7 @@ public sealed class EnumConverter<T> : StringConverter
     {
         // Offers values, not names; ConvertTo turns them into names, and
         // GetStandardValuesExclusive returning true keeps the grid to this list.
-        StandardValuesCollection result = new StandardValuesCollection(valueToName.Keys);
-
-        return result;
+        return new StandardValuesCollection(valueToName.Keys);
     }
 
     public override bool GetStandardValuesExclusive(ITypeDescriptorContext context)

@@ -10,12 +10,9 @@ public static class StringChunker {
     /// with size 4 and a space becomes "   1 2345". Empty text gives an empty string.
     /// </summary>
     public static string ChunkPadded(string text, int unitSize, char paddingChar) {
-        System.Text.StringBuilder sb;
-
         int start = 0;
         int count = (int)Math.Ceiling((double)text.Length / unitSize);
-        System.Text.StringBuilder buffer = new System.Text.StringBuilder(count * (unitSize + 1));
-        sb = buffer;
+        System.Text.StringBuilder sb = new System.Text.StringBuilder(count * (unitSize + 1));
 
         for (int i = count; i > 0; i--) {
             // This is the end index of the current block. The first pass ends after the remainder
