@@ -4,13 +4,13 @@ using System.Globalization;
 using System.Net;
 
 public sealed class IPAddressConverter : TypeConverter {
-    public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) => sourceType == typeof(string) ? true : base.CanConvertFrom(context, sourceType);
+    public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) => sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
 
     public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value) {
-        string text;
+        string text = value as string;
 
         // Only strings are parsed here. Other sources go to the base converter.
-        if (!((text = value as string) != null)) {
+        if (text == null) {
             return base.ConvertFrom(context, culture, value);
         }
 
@@ -21,7 +21,7 @@ public sealed class IPAddressConverter : TypeConverter {
     public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType) {
         IPAddress address = value as IPAddress;
 
-        if (!(destinationType == typeof(string))) {
+        if (destinationType != typeof(string)) {
             return base.ConvertTo(context, culture, value, destinationType);
         }
 

@@ -71,9 +71,9 @@ namespace S7Watch
                 string type = "General";
                 // A provider that is both a connection and a value is reported as a value, since
                 // that check runs last.
-                if (provider as PlcDeviceConnection != null)
+                if (provider is PlcDeviceConnection)
                     type = "Connection";
-                if (provider as IPlcValue != null)
+                if (provider is IPlcValue)
                     type = string.Format("Value '{0}'", ((IPlcValue)provider).Type.Address);
                 status = string.Format("{0}: {1}", type, provider.Status.Text);
             }
