@@ -178,7 +178,7 @@ public sealed class WatchConfig : NotifyingObject
     public void Save(string filePath)
     {
         // Overwrites the file with a document whose only root is the ToXml result.
-        new XDocument(new object[] { ToXml() }).Save(filePath);
+        new XDocument(ToXml()).Save(filePath);
     }
 
     public XElement ToXml()
@@ -192,7 +192,7 @@ public sealed class WatchConfig : NotifyingObject
 
         // Writes the interval under the same attribute name that FromXml reads, then the device
         // element and the entries container, so FromXml can read the output back.
-        return new XElement(RootElementName, new object[] { new XAttribute(RuntimeInit.jo(398040841), interval), device.ToXml(), entries });
+        return new XElement(RootElementName, new XAttribute(RuntimeInit.jo(398040841), interval), device.ToXml(), entries);
     }
 
     /// <summary>
@@ -524,7 +524,7 @@ public sealed class WatchDevice : NotifyingObject
     public XElement ToXml()
     {
         // XAttribute stores each enum by its member name, which FromXml parses back.
-        return new XElement(ElementName, new object[] { new XAttribute(RuntimeInit.jo(398040672), channel), new XAttribute(RuntimeInit.jo(398040643), provider), new XAttribute(RuntimeInit.jo(398038321), type), endPoint.ToXml() });
+        return new XElement(ElementName, new XAttribute(RuntimeInit.jo(398040672), channel), new XAttribute(RuntimeInit.jo(398040643), provider), new XAttribute(RuntimeInit.jo(398038321), type), endPoint.ToXml());
     }
 
     private void EndPointPropertyChanged(object sender, PropertyChangedEventArgs e)
